@@ -98,6 +98,8 @@ public class OrbManager : MonoBehaviour
 
     public void OnOrbFireVFX() {
         if (lastFireTime > 0f) return;
+        lastFireTime = fireCooldown;
+        Instantiate(orbProjectile, fireTransform.position, fireTransform.rotation);
         orbFireMuzzle.Play();
         orbFireSFX.Post(gameObject);
         WarpManager.instance.StartWarping();

@@ -19,6 +19,7 @@ public class TechElement : MonoBehaviour
         techAnimator = transform.GetComponentInParent<Animator>();
         myNPCAudio = GetComponent<NPCAudio>();
         currentTechProp = techReward;
+        if (techParent != null) techParent.AddTechChild(this);
     }
 
     public void AddTechChild(TechElement newTe) {
