@@ -1,14 +1,14 @@
-// Stand-in for the Unity engine (UnityEngine): the members the scripts call, plus Engine, the host's part that
-// the start drives. It renders nothing; colliders are boxes along the world axes; a rigidbody only moves by its
-// velocity (no gravity, nothing blocks); rotations have yaw and pitch, no roll.
+// Stand-in for the Unity engine (UnityEngine): the members the scripts call, plus Engine, the host's part. It renders
+// nothing; colliders are boxes along the world axes; a rigidbody only moves (no gravity); rotations have no roll.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine.InputSystem;
 
 namespace UnityEngine;
-#pragma warning disable CS0660, CS0661 // Unity's == on objects, without Equals
+#pragma warning disable CS0660, CS0661
 
 public class Object
 {
@@ -18,7 +18,7 @@ public class Object
     public static bool operator !=(Object a, Object b) => !(a == b);
     public static implicit operator bool(Object o) => !ReferenceEquals(o, null) && !o.destroyed;
     internal Object Copy() => (Object)MemberwiseClone();
-    public static void Destroy(Object obj, float t = 0f) => Engine.Later(t, () => Engine.Kill(obj));
+    public static void Destroy(Object obj, float t = 0f) => Engine.Later(t, () => { if (obj) Engine.Log(obj.name + " destroyed"); Engine.Kill(obj); });
     public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation) => Engine.Clone(original, position, rotation);
     public static T[] FindObjectsOfType<T>() => Engine.Components<T>().ToArray();
 }
@@ -151,7 +151,7 @@ public static class Physics
             float near = 0, far = maxDistance;
             for (int k = 0; k < 3; k++)
             {
-                float a = (c.transform.position[k] - c.Half(k) - origin[k]) / direction[k], b = (c.transform.position[k] + c.Half(k) - origin[k]) / direction[k];
+                float p = c.transform.position[k] - origin[k], a = (p - c.Half(k)) / direction[k], b = (p + c.Half(k)) / direction[k];
                 near = Math.Max(near, Math.Min(a, b));
                 far = Math.Min(far, Math.Max(a, b));
             }
@@ -186,7 +186,7 @@ public struct Vector3
     public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Math.Clamp(t, 0f, 1f);
     public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta) =>
         Distance(current, target) <= maxDistanceDelta ? target : current + (target - current).normalized * maxDistanceDelta;
-    public override string ToString() => FormattableString.Invariant($"({x:0.00}, {y:0.00}, {z:0.00})");
+    public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
 }
 
 public struct Quaternion
@@ -197,11 +197,11 @@ public struct Quaternion
     internal Quaternion Inverse() => new(-x, -y, -z, w);
     static Quaternion Turn(Vector3 axis, float degrees) { float h = degrees * MathF.PI / 360; var a = axis * MathF.Sin(h); return new(a.x, a.y, a.z, MathF.Cos(h)); }
     static float Degrees(float radians) => (radians * 180 / MathF.PI + 360) % 360;
+    static Vector3 Angles(Vector3 f) => new(Degrees(-MathF.Asin(Math.Clamp(f.normalized.y, -1f, 1f))), Degrees(MathF.Atan2(f.x, f.z)), 0);
     // Unity's order: z, then x, then y.
     public static Quaternion Euler(float x, float y, float z) => Turn(new(0, 1, 0), y) * Turn(new(1, 0, 0), x) * Turn(new(0, 0, 1), z);
-    public static Quaternion LookRotation(Vector3 forward, Vector3 upwards) => Euler(new Quaternion().Pitch(forward.normalized), Degrees(MathF.Atan2(forward.x, forward.z)), 0);
-    float Pitch(Vector3 f) => Degrees(-MathF.Asin(Math.Clamp(f.y, -1f, 1f)));
-    public Vector3 eulerAngles { get { var f = this * new Vector3(0, 0, 1); return new(Pitch(f), Degrees(MathF.Atan2(f.x, f.z)), 0); } }
+    public static Quaternion LookRotation(Vector3 forward, Vector3 upwards) => Euler(Angles(forward).x, Angles(forward).y, 0);
+    public Vector3 eulerAngles => Angles(this * new Vector3(0, 0, 1));
     public static Quaternion operator *(Quaternion a, Quaternion b) => new(
         a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y, a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
         a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w, a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
@@ -212,12 +212,8 @@ public struct Color
 {
     public float r, g, b, a;
     public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
-    public static Color Lerp(Color c, Color d, float t)
-    {
-        t = Math.Clamp(t, 0f, 1f);
-        return new(c.r + (d.r - c.r) * t, c.g + (d.g - c.g) * t, c.b + (d.b - c.b) * t, c.a + (d.a - c.a) * t);
-    }
-    public override string ToString() => FormattableString.Invariant($"RGBA({r:0.000}, {g:0.000}, {b:0.000}, {a:0.000})");
+    public static Color Lerp(Color c, Color d, float t) { t = Math.Clamp(t, 0f, 1f); return new(c.r + (d.r - c.r) * t, c.g + (d.g - c.g) * t, c.b + (d.b - c.b) * t, c.a + (d.a - c.a) * t); }
+    public override string ToString() => $"RGBA({r:0.000}, {g:0.000}, {b:0.000}, {a:0.000})";
 }
 
 public static class Mathf
@@ -269,11 +265,13 @@ public static class Engine
 
     // The player performs an input action.
     public static void Perform(string actionName) =>
-        InputAction.enabledActions.Where(a => a.name == actionName).ToList().ForEach(a => Guard(a.Perform));
+        InputAction.enabledActions.Where(a => a.name == actionName).ToList().ForEach(a => a.Perform());
 
-    public static void Frame()
+    // A frame begins with the player's input, as in Unity.
+    public static void Frame(Action input = null)
     {
         Time.time += Time.deltaTime;
+        input?.Invoke();
         foreach (var b in Components<MonoBehaviour>().Where(b => !b.awoken)) { b.awoken = true; Call(b, "Awake"); }
         foreach (var b in Components<MonoBehaviour>().Where(b => b.enabled && !b.started)) { b.started = true; Call(b, "Start"); }
         foreach (var b in Components<MonoBehaviour>()) if (b.started && b.enabled && b.gameObject.activeInHierarchy) Call(b, "Update");
@@ -287,8 +285,8 @@ public static class Engine
                     && now.Add((cs[i], cs[j])) && !touching.Contains((cs[i], cs[j])))
                     Touch(cs[i], cs[j], "Enter");
         // A collider disabled, deactivated or destroyed leaves without a message.
-        foreach (var (a, b) in touching.Except(now).Where(p => Components<Collider>().Contains(p.Item1) && Components<Collider>().Contains(p.Item2)).ToList())
-            if (a.enabled && b.enabled) Touch(a, b, "Exit");
+        cs = Components<Collider>().Where(c => c.enabled).ToList();
+        foreach (var (a, b) in touching.Except(now).Where(p => cs.Contains(p.Item1) && cs.Contains(p.Item2)).ToList()) Touch(a, b, "Exit");
         touching = now;
 
         foreach (var l in later.Where(l => l.due <= Time.time + 1e-4f).ToList()) { later.Remove(l); Guard(l.act); }
@@ -296,8 +294,9 @@ public static class Engine
 
     static void Touch(Collider a, Collider b, string phase)
     {
-        if (a.isTrigger || b.isTrigger) { Send(a.gameObject, "OnTrigger" + phase, b); Send(b.gameObject, "OnTrigger" + phase, a); }
-        else if (phase == "Enter") { Send(a.gameObject, "OnCollisionEnter", new Collision()); Send(b.gameObject, "OnCollisionEnter", new Collision()); }
+        bool trigger = a.isTrigger || b.isTrigger;
+        Send(a.gameObject, (trigger ? "OnTrigger" : "OnCollision") + phase, trigger ? (object)b : new Collision());
+        Send(b.gameObject, (trigger ? "OnTrigger" : "OnCollision") + phase, trigger ? (object)a : new Collision());
     }
 
     internal static void Send(GameObject g, string method, params object[] args) => g.components.OfType<MonoBehaviour>().ToList().ForEach(b => Call(b, method, args));
@@ -325,30 +324,27 @@ public static class Engine
         g.transform.parent = null;
     }
 
-    // The clone's fields that pointed into the original point at the matching part of the clone.
+    // The clone's fields and lists that pointed into the original point at the matching part of the clone.
     internal static GameObject Clone(GameObject original, Vector3 position, Quaternion rotation)
     {
-        var map = new Dictionary<Object, Object>();
-        GameObject clone = Copy(original, map);
-        foreach (var c in map.Values.OfType<Component>())
+        var map = Tree(original).SelectMany(g => g.components.Prepend<Object>(g)).ToDictionary(o => o, o => o.Copy());
+        object Map(object o) => o is Object k && map.TryGetValue(k, out var m) ? m : o;
+        foreach (var c in map.Values)
             for (var t = c.GetType(); t != typeof(Object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (f.GetValue(c) is Object o && map.TryGetValue(o, out var mapped)) f.SetValue(c, mapped);
-        clone.name += "(Clone)";
+                    if (f.GetValue(c) is IList list && list is not Array)
+                    {
+                        var copy = (IList)Activator.CreateInstance(f.FieldType);
+                        foreach (var x in list) copy.Add(Map(x));
+                        f.SetValue(c, copy);
+                    }
+                    else f.SetValue(c, Map(f.GetValue(c)));
+        var clone = (GameObject)map[original];
+        objects.AddRange(map.Values.OfType<GameObject>());
+        Log((clone.name += "(Clone)") + " instantiated");
         clone.transform.parent = null;
         clone.transform.position = position;
         clone.transform.rotation = rotation;
         return clone;
-    }
-
-    static GameObject Copy(GameObject g, Dictionary<Object, Object> map)
-    {
-        var c = (GameObject)(map[g] = g.Copy());
-        objects.Add(c);
-        c.components = g.components.Select(k => (Component)(map[k] = k.Copy())).ToList();
-        c.components.OfType<MonoBehaviour>().ToList().ForEach(b => b.awoken = b.started = false);
-        c.transform = (Transform)map[g.transform];
-        c.transform.children = g.transform.children.Select(t => Copy(t.gameObject, map).transform).ToList();
-        return c;
     }
 }

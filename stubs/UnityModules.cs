@@ -5,7 +5,8 @@ namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
     {
-        public static void LoadScene(int sceneBuildIndex) => Engine.Later(0f, () => Engine.Load(sceneBuildIndex));
+        // As in Unity, the scene loads in the next frame.
+        public static void LoadScene(int sceneBuildIndex) => Engine.Later(Time.deltaTime, () => Engine.Load(sceneBuildIndex));
     }
 }
 
