@@ -191,5 +191,4 @@ public class GameTests
         Assert.Null(Prompt);
         Assert.DoesNotContain("Orb animator: Fire", Engine.log);
     }
-
 }
