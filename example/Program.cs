@@ -1,5 +1,4 @@
-// The start: plays Unity's part. It loads the build settings' scenes (Scenes.cs), takes the player's actions from
-// standard input, one a line, runs frames after each, and prints what the engine did and what the player sees.
+// The start: plays Unity's part with the scenes of Scenes.cs and the player's actions from standard input.
 using System;
 using System.Globalization;
 using System.Linq;

@@ -48,6 +48,7 @@ public class GameTests
         Game.Act("look -2 0 2");
         Assert.Equal("Parler", Prompt);
         Assert.True(Get<Outlinable>("Bob").enabled);
+        Assert.False(Get<Outlinable>("Computer").enabled);
         Game.Act("look 0 5 0");
         Assert.Null(Prompt);
         Assert.False(Get<Outlinable>("Bob").enabled);

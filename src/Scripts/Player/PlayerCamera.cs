@@ -47,6 +47,7 @@ public class PlayerCamera : MonoBehaviour
             currentTechElement = raycastHit.collider.GetComponent<TechElement>();
             currentNpcAudio = raycastHit.collider.GetComponent<NPCAudio>();
             currentGameDoor = raycastHit.collider.GetComponent<GameDoor>();
+            if (currentOutlinable) currentOutlinable.enabled = false;
             currentOutlinable = raycastHit.collider.GetComponent<Outlinable>();
 
             if (raycastHit.transform.gameObject.layer == LayerMask.NameToLayer("Tech")) {
