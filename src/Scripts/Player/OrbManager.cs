@@ -68,13 +68,13 @@ public class OrbManager : MonoBehaviour
 
         Color targetColorRaw;
 
-        if (closestDist >= 30f)
+        if (closestDist >= maxDistance)
         {
             targetColorRaw = standardColor;
         }
         else
         {
-            float t = Mathf.InverseLerp(30f, 8f, closestDist);
+            float t = Mathf.InverseLerp(maxDistance, minDistance, closestDist);
             targetColorRaw = Color.Lerp(warningColor, aspirableColor, t);
         }
 
