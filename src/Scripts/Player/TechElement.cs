@@ -34,8 +34,8 @@ public class TechElement : MonoBehaviour
         }
 
         if (techParent == null && connectedChildren.Count > 0) {
-            foreach (TechElement technique in connectedChildren) {
-                technique.UpdateCurrentTechProp(currentTechProp);
+            foreach (TechElement child in connectedChildren) {
+                child.UpdateCurrentTechProp(currentTechProp);
             }
         }
     }
@@ -75,8 +75,8 @@ public class TechElement : MonoBehaviour
 
         if (techParent == null) {
             if (connectedChildren.Count > 0) {
-                foreach (TechElement technique in connectedChildren) {
-                    technique.UpdateCurrentTechProp(currentTechProp);
+                foreach (TechElement child in connectedChildren) {
+                    child.UpdateCurrentTechProp(currentTechProp);
                 }
             }
         }
