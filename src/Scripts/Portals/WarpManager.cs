@@ -124,7 +124,7 @@ public class WarpManager : MonoBehaviour
         portalWeCameFrom = currentWarpPortal;
     }
 
-    public void SetCurrentWarpPortal(WarpPortal wPortal, int pIdx) {
+    public void SetCurrentWarpPortal(WarpPortal wPortal, int ldIdx) {
         if (wPortal != null) {
             currentWarpPortal = wPortal;
             OrbManager.instance.EnableOrbFire();
@@ -133,7 +133,7 @@ public class WarpManager : MonoBehaviour
             OrbManager.instance.DisableOrbFire();
             currentWarpPortal = null;
         }
-        currentLDIdx = pIdx;
+        currentLDIdx = ldIdx;
     }
 
     public void UnsetCurrentWarpPortal() {
