@@ -33,8 +33,8 @@ public class PortalManager : MonoBehaviour
         if (currentPortal != null) {
             Destroy(currentPortal);
         }
-        GameObject impactPrefab = Instantiate(projectileImpactPrefab, trs.position, Quaternion.identity);
-        Destroy(impactPrefab, 1.2f);
+        GameObject impact = Instantiate(projectileImpactPrefab, trs.position, Quaternion.identity);
+        Destroy(impact, 1.2f);
 
         GameObject newPortal = Instantiate(portalOfficePrefab, trs.position, trs.rotation * Quaternion.Euler(0,-90,0));
         newPortal.transform.rotation = Quaternion.Euler(0f, newPortal.transform.rotation.eulerAngles.y + 180f, 0f);
